@@ -1,7 +1,7 @@
 using System.Diagnostics.CodeAnalysis;
 using BelneLia.LanroVex.MMControls;
 using Microsoft.Practices.Composite.Modularity;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace BelneLia.LanroVex.Tools.VariableExplorer
 {

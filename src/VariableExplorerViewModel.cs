@@ -19,7 +19,7 @@ using BelneLia.LanroVex.Localization;
 using BelneLia.LanroVex.MMControls;
 using BelneLia.WpfControls.Engineering;
 using Microsoft.Practices.Composite.Presentation.Commands;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace BelneLia.LanroVex.Tools.VariableExplorer
 {
