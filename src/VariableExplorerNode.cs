@@ -175,17 +175,20 @@ namespace BelneLia.LanroVex.Tools.VariableExplorer
                             int count = (int) elements[0];
                             if (this._node.Dimension == 2)
                             {
+                                // Element 1 gives the inner count; every element (i, j) is listed
+                                // in row order.
+                                int innerCount = (int) elements[1];
                                 for (int i = 0; i < count; i++)
                                 {
-                                    // For two dimensions the same counter is passed as both
-                                    // indices, so only the diagonal elements (0,0), (1,1) and so
-                                    // on are listed.
-                                    IHNode child = elements.get_Item(i, i, Type.Missing, Type.Missing, Type.Missing);
-                                    if (child != null)
+                                    for (int j = 0; j < innerCount; j++)
                                     {
-                                        // Children are created with releaseOnDelete true, so
-                                        // disposing them releases the COM node they wrap.
-                                        this._children.Add(new VariableExplorerNode(this, child, true, this._explorer));
+                                        IHNode child = elements.get_Item(i, j, Type.Missing, Type.Missing, Type.Missing);
+                                        if (child != null)
+                                        {
+                                            // Children are created with releaseOnDelete true, so
+                                            // disposing them releases the COM node they wrap.
+                                            this._children.Add(new VariableExplorerNode(this, child, true, this._explorer));
+                                        }
                                     }
                                 }
                             }
@@ -193,19 +196,23 @@ namespace BelneLia.LanroVex.Tools.VariableExplorer
                             {
                                 for (int j = 0; j < count; j++)
                                 {
-                                    // Element 2 gives the innermost count; with an outer count of
-                                    // 2 and an inner count of 3 this lists (0,0,0) through
-                                    // (1,1,2), six children.
+                                    // Element 1 gives the middle count and element 2 the innermost;
+                                    // with counts of 2, 3 and 2 this lists (0,0,0) through
+                                    // (1,2,1), twelve children.
+                                    int middleCount = (int) elements[1];
                                     int innerCount = (int) elements[2];
-                                    int index = 0;
-                                    while (index < innerCount)
+                                    for (int m = 0; m < middleCount; m++)
                                     {
-                                        IHNode item = elements.get_Item(j, j, index, Type.Missing, Type.Missing);
-                                        if (item != null)
+                                        int index = 0;
+                                        while (index < innerCount)
                                         {
-                                            this._children.Add(new VariableExplorerNode(this, item, true, this._explorer));
+                                            IHNode item = elements.get_Item(j, m, index, Type.Missing, Type.Missing);
+                                            if (item != null)
+                                            {
+                                                this._children.Add(new VariableExplorerNode(this, item, true, this._explorer));
+                                            }
+                                            index++;
                                         }
-                                        index++;
                                     }
                                 }
                             }

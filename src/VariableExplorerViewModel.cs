@@ -234,7 +234,7 @@ CxvPropertyDeclaration.Register("GridPrompts", typeof(VariableExplorerViewModel)
                                             result += "HAP_ENABLED" + "|";
                                         if ((status.Value & 0x00004000) != 0)
                                             result += "HAP_EOSYNC" + "|";
-                                        if ((status.Value & 0x00200000) != 0)
+                                        if ((status.Value & 0x00020000) != 0)
                                             result += "HAP_EODISABLE" + "|";
                                         if ((status.Value & 0x00040000) != 0)
                                             result += "HAP_EOFAIL" + "|";
