@@ -517,7 +517,9 @@ CxvPropertyDeclaration.Register("GridPrompts", typeof(VariableExplorerViewModel)
             string[] parts = CxsPath.Split(path);
             TreeView nodeTree = (this.View as VariableExplorer).nodeTree;
             // The walk starts at the container of the single root item. This assumes the view is a
-            // VariableExplorer whose tree already has its root container generated.
+            // VariableExplorer; layout runs first so that a tree just rebuilt by Refresh has its root
+            // container generated.
+            nodeTree.UpdateLayout();
             var currentNode = (nodeTree.ItemContainerGenerator.ContainerFromItem(nodeTree.Items[0])) as TreeViewItem;
             foreach (var part in parts)
             {
