@@ -122,7 +122,7 @@ namespace BelneLia.LanroVex.MMControls
                 }
             };
             this.Loaded += this.OnFirstLoaded;
-            this.Unloaded += (sender, e) => this.ViewModel?.Unload();
+            this.Unloaded += (sender, e) => this.ViewModel.Unload();
         }
 
         /// <summary>The container of the module that registered the pages.</summary>
@@ -148,7 +148,7 @@ namespace BelneLia.LanroVex.MMControls
         private void OnFirstLoaded(object sender, RoutedEventArgs e)
         {
             this.Loaded -= this.OnFirstLoaded;
-            this.ViewModel?.UpdateData();
+            this.ViewModel.UpdateData();
         }
     }
 
