@@ -147,7 +147,15 @@ namespace BelneLia.LanroVex.Tools.VariableExplorer
             get
             {
                 // A new collection is built on every read, so each access makes fresh child
-                // wrappers that own their COM references.
+                // wrappers that own their COM references; the wrappers of the previous read are
+                // disposed first so that their COM references are released.
+                if (this._children != null)
+                {
+                    foreach (VariableExplorerNode child in this._children)
+                    {
+                        child.Dispose();
+                    }
+                }
                 this._children = new ObservableCollection<VariableExplorerNode>();
                 if (this._node.Dimension != 0)
                 {
@@ -216,6 +224,9 @@ namespace BelneLia.LanroVex.Tools.VariableExplorer
                                     }
                                 }
                             }
+                            // The collection is fetched only to reach the elements, so it is
+                            // released as in AttributeValue.
+                            Marshal.ReleaseComObject(elements);
                         }
                         catch (Exception)
                         {
