@@ -103,7 +103,7 @@ namespace BelneLia.LanroVex.Tools.VariableExplorer
                                         // Attribute 0 of each element is cast to string and the
                                         // values are joined with newlines, with no trailing
                                         // newline after the last.
-                                        text = text + ((string) ((dynamic) element.get_AttributeValue(0, Type.Missing)));
+                                        text = text + ((string) element.get_AttributeValue(0, Type.Missing));
                                         if (i != col.Count - 1)
                                         {
                                             text = text + "\n";
