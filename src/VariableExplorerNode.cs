@@ -202,24 +202,22 @@ namespace BelneLia.LanroVex.Tools.VariableExplorer
                             }
                             else if (this._node.Dimension == 3)
                             {
-                                for (int j = 0; j < count; j++)
+                                for (int i = 0; i < count; i++)
                                 {
                                     // Element 1 gives the middle count and element 2 the innermost;
                                     // with counts of 2, 3 and 2 this lists (0,0,0) through
                                     // (1,2,1), twelve children.
                                     int middleCount = (int) elements[1];
                                     int innerCount = (int) elements[2];
-                                    for (int m = 0; m < middleCount; m++)
+                                    for (int j = 0; j < middleCount; j++)
                                     {
-                                        int index = 0;
-                                        while (index < innerCount)
+                                        for (int k = 0; k < innerCount; k++)
                                         {
-                                            IHNode item = elements.get_Item(j, m, index, Type.Missing, Type.Missing);
+                                            IHNode item = elements.get_Item(i, j, k, Type.Missing, Type.Missing);
                                             if (item != null)
                                             {
                                                 this._children.Add(new VariableExplorerNode(this, item, true, this._explorer));
                                             }
-                                            index++;
                                         }
                                     }
                                 }
