@@ -332,12 +332,12 @@ namespace BelneLia.LanroVex.Tools.VariableExplorer
                 }
                 // A root node gives the fixed tree prefix; a child path is its parent's path plus
                 // this node's name, separated by a dot.
-                string str = "Application.Tree";
+                string path = "Application.Tree";
                 if (this._parent != null)
                 {
-                    str = this._parent.Path + "." + this.Name;
+                    path = this._parent.Path + "." + this.Name;
                 }
-                return str;
+                return path;
             }
         }
     }

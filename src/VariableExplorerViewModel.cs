@@ -537,8 +537,8 @@ CxvPropertyDeclaration.Register("GridPrompts", typeof(VariableExplorerViewModel)
                     TreeViewItem child = (currentNode.ItemContainerGenerator.ContainerFromItem(childObj)) as TreeViewItem;
                     if (child != null && child.Header != null)
                     {
-                        var headerParent = child.Header as VariableExplorerNode;
-                        if (headerParent != null && headerParent.Name == part)
+                        var headerNode = child.Header as VariableExplorerNode;
+                        if (headerNode != null && headerNode.Name == part)
                         {
                             childNode = child;
                             break;
